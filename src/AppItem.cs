@@ -1,0 +1,18 @@
+using UnityEngine;
+using LitJson;
+
+/// <summary>
+/// Struct AppItem
+/// </summary>
+public struct AppItem{
+	/// <summary>
+	/// Plain data record for a listed app.
+	/// </summary>
+	public string AppName;
+	public string Description;
+	public string IconUrl;
+	public string PreviewUrl;
+	public string StoreUrl;
+	public string Package;
+	public string IconName;
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns each global prefab once and keeps it across scenes; lookup is by the prefab name, so the
+/// copy is renamed to match.
+/// </summary>
+public class InitGlobalObject : MonoBehaviour
+{
+
+    public GameObject audioManagerPrefab;
+
+    public GameObject crossPlatformPrefab;
+
+    public GameObject leanLocalizationPrefab;
+
+    void Awake()
+    {
+
+        GameObject AudioManager = GameObject.Find(audioManagerPrefab.name);
+        if (AudioManager == null)
+        {
+            AudioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            // Without renaming, the clone gets a "(Clone)" suffix and Find would miss it on the
+            // next scene, making a duplicate.
+            AudioManager.name = audioManagerPrefab.name;
+            DontDestroyOnLoad(AudioManager);
+        }
+
+
+        GameObject cp = GameObject.Find(crossPlatformPrefab.name);
+        if (cp == null)
+        {
+            cp = Instantiate(crossPlatformPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            cp.name = crossPlatformPrefab.name;
+            DontDestroyOnLoad(cp);
+        }
+
+
+        GameObject leanLocalization = GameObject.Find(leanLocalizationPrefab.name);
+        if (leanLocalization == null)
+        {
+            leanLocalization = Instantiate(leanLocalizationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            leanLocalization.name = leanLocalizationPrefab.name;
+            DontDestroyOnLoad(leanLocalization);
+        }
+    }
+
+}
