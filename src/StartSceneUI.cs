@@ -19,7 +19,7 @@ public class StartSceneUI : MonoBehaviour {
 	{
 		AudioManager.Instance.PlayClickSound();
 		GC.Collect();
-		SceneManager.LoadScene("GameScene");
+		SceneManager.LoadScene(GameConstans.SPIRAL_MODE);
 	}
 	#region IAP Zone		
 	public void restore(){
