@@ -22,6 +22,7 @@ public class CameraRotateAroundAndFollowTarget : MonoBehaviour
         {
             LeanTouch.OnFingerDown += OnFingerDown;
             LeanTouch.OnFingerUp += OnFingerUp; 
+            LeanTouch.OnDrag += OnDrag;
         }
 
 
@@ -29,6 +30,7 @@ public class CameraRotateAroundAndFollowTarget : MonoBehaviour
         {
             LeanTouch.OnFingerDown -= OnFingerDown;            
             LeanTouch.OnFingerUp -= OnFingerUp;
+            LeanTouch.OnDrag -= OnDrag;
         }
 
         void Start()

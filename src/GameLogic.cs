@@ -474,7 +474,7 @@ public class GameLogic : MonoBehaviour {
         if (currentScore > bestScore)
         {
             GamePlayerPrefs.SetInt("KEY_BEST_SCORE", currentScore);
-            CrossPlatform.Instance.PostScore(currentScore, "YOUR_LEADERBOARD_ID");
+            CrossPlatform.Instance.PostScore(currentScore, PlatformConstants.leaderboard_id);
         }
         ADManager.showBannerAD( true);
     }
@@ -501,20 +501,20 @@ public class GameLogic : MonoBehaviour {
     public void RateGame()
     {
         AudioManager.Instance.PlayClickSound();
-        CrossPlatform.Instance.RateGame("com.example.game.snakevortex");
+        CrossPlatform.Instance.RateGame(PlatformConstants.app_id);
     }
 
     public void showLeaderborad()
     {
         AudioManager.Instance.PlayClickSound();
-        CrossPlatform.Instance.ShowLeaderboard("YOUR_LEADERBOARD_ID");
+        CrossPlatform.Instance.ShowLeaderboard(PlatformConstants.leaderboard_id);
     }
 
     public void shareGame()
     {
         AudioManager.Instance.PlayClickSound();
         string text = Lean.Localization.LeanLocalization.GetTranslationText("Share_Msg_for_over");
-        CrossPlatform.Instance.ShareGame(string.Format(text, currentScore), "market://details?id=com.example.game.snakevortex", "share_thumbimg.jpg");
+        CrossPlatform.Instance.ShareGame(string.Format(text, currentScore), PlatformConstants.share_url, PlatformConstants.share_thumbimg);
     }
 
     public void WatchVideoContinueGame()

@@ -44,7 +44,7 @@ public class RequestRatePanel : MonoBehaviour
         // Rating is recorded before opening the store, so the prompt is never shown again even if
         // the store fails.
         GamePlayerPrefs.SetInt(RequestRateLogic.KEY_HAS_RATED, 1);
-        CrossPlatform.Instance.RateGame("com.example.game.snakevortex");
+        CrossPlatform.Instance.RateGame(PlatformConstants.app_id);
         Destroy(this.gameObject);
         Resources.UnloadUnusedAssets();
     }

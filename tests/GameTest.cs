@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -34,5 +36,37 @@ public abstract class GameTest : IDisposable
         GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)mode);
         Player.Run("click PlayButton");
         EngineHost.Step(2);
+    }
+
+    protected static GameObject Head => Player.Head();
+
+    protected static int Number(Transform element) =>
+        int.Parse((element.Find("block/CountText") ?? element.Find("ball/CountText")).GetComponent<TextMeshPro>().text);
+
+    /// <summary>The nearest ring element ahead of the head with this tag.</summary>
+    protected static Transform Next(string tag, Func<Transform, int> order = null) => GameObject.Find("Rings").transform.Cast<Transform>()
+        .Where(e => e.position.z > Head.transform.position.z + 2 && (e.CompareTag(tag) || e.Cast<Transform>().Any(c => c.CompareTag(tag))))
+        .OrderBy(e => e.position.z).ThenBy(e => order?.Invoke(e) ?? 0).FirstOrDefault();
+
+    /// <summary>Drags the head onto the element's angle, then runs until the head has passed it or died.</summary>
+    protected void RunInto(Transform element)
+    {
+        bool spiral = Scene == GameConstans.SPIRAL_MODE;
+        float turn = element.eulerAngles.z - Head.transform.eulerAngles.z;
+        Player.Run("drag " + (turn * (spiral ? -3 : 3)).ToString(CultureInfo.InvariantCulture));
+        float z = element.position.z;
+        for (int i = 0; i < 300 && Head != null && Head.transform.position.z < z + 2; i++) EngineHost.Step();
+    }
+
+    /// <summary>Runs into the biggest block of each ring ahead until the snake dies.</summary>
+    protected void Crash()
+    {
+        for (int i = 0; i < 40 && TheGame.Instance.CurrentState == GameState.Playing; i++)
+        {
+            var block = Head == null ? null : Next(Tags.Block, e => -Number(e));
+            if (block == null) EngineHost.Step(10);
+            else RunInto(block);
+        }
+        EngineHost.Step();
     }
 }
