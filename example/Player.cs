@@ -56,7 +56,7 @@ public class Player
                 LeanTouch.Move(Vector2.zero);
                 EngineHost.Step();
                 LeanTouch.Release();
-                EngineHost.Step();
+                EngineHost.Step(2);
                 break;
             case "key":
                 Input.PressKey(Enum.Parse<KeyCode>(arg, true));

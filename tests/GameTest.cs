@@ -48,13 +48,23 @@ public abstract class GameTest : IDisposable
         .Where(e => e.position.z > Head.transform.position.z + 2 && (e.CompareTag(tag) || e.Cast<Transform>().Any(c => c.CompareTag(tag))))
         .OrderBy(e => e.position.z).ThenBy(e => order?.Invoke(e) ?? 0).FirstOrDefault();
 
-    /// <summary>Drags the head onto the element's angle, then runs until the head has passed it or died.</summary>
+    /// <summary>Drags the head onto the element's angle, then runs until it is about to touch it.</summary>
     protected void RunInto(Transform element)
+    {
+        Steer(element);
+        Pass(element.position.z - 4);
+    }
+
+    protected void Steer(Transform element)
     {
         bool spiral = Scene == GameConstans.SPIRAL_MODE;
         float turn = element.eulerAngles.z - Head.transform.eulerAngles.z;
         Player.Run("drag " + (turn * (spiral ? -3 : 3)).ToString(CultureInfo.InvariantCulture));
-        float z = element.position.z;
+    }
+
+    /// <summary>Runs until the head is 2 past z, or gone.</summary>
+    protected static void Pass(float z)
+    {
         for (int i = 0; i < 300 && Head != null && Head.transform.position.z < z + 2; i++) EngineHost.Step();
     }
 
@@ -65,7 +75,7 @@ public abstract class GameTest : IDisposable
         {
             var block = Head == null ? null : Next(Tags.Block, e => -Number(e));
             if (block == null) EngineHost.Step(10);
-            else RunInto(block);
+            else { RunInto(block); Pass(block.position.z); }
         }
         EngineHost.Step();
     }
