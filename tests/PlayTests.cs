@@ -189,4 +189,21 @@ public class PlayTests : GameTest
         Player.Run("click LeaderboardButton");
         Assert.True(Logged("leaderboard " + PlatformConstants.leaderboard_id + ": best " + score));
     }
+
+    [Fact]
+    public void BannerOnTheMenuHiddenInPlayAndNoBannerOrInterstitialOnceAdsAreRemoved()
+    {
+        Player.Start();
+        Assert.True(Logged("banner shown"));
+        CrossPlatform.Instance.OnBuyItemFinished(PlatformConstants.item_id_remove_ad + ":1");
+        Player.Run("click PlayButton");
+        EngineHost.Step(2);
+        Debug.Logs.Clear();
+        Player.Run("drag 0");
+        Assert.True(Logged("banner hidden"));
+        Crash();
+        Assert.Equal(GameState.Pause, TheGame.Instance.CurrentState);
+        Player.Run("tap");
+        Assert.False(Logged("banner shown") || Logged("interstitial shown"));
+    }
 }
