@@ -43,7 +43,7 @@ public class Player
                 EngineHost.Step();
                 break;
             case "drag":
-                LeanTouch.Press(new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2));
+                LeanTouch.Press();
                 for (int i = words.Length > 2 ? int.Parse(words[2]) : 1; i > 0; i--)
                 {
                     LeanTouch.Move(new Vector2(float.Parse(arg, CultureInfo.InvariantCulture), 0));
@@ -52,7 +52,7 @@ public class Player
                 LeanTouch.Release();
                 break;
             case "tap":
-                LeanTouch.Press(new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2));
+                LeanTouch.Press();
                 LeanTouch.Move(Vector2.zero);
                 EngineHost.Step();
                 LeanTouch.Release();

@@ -32,7 +32,7 @@ public class ComponentTests : GameTest
             orbit.transform.position = new Vector3(0, 0, -10);
         });
         EngineHost.Step();
-        LeanTouch.Press(Vector2.zero);
+        LeanTouch.Press();
         LeanTouch.Move(new Vector2(30, 0));
         EngineHost.Step();
         Assert.Equal(-10, orbit.transform.position.z, 3);

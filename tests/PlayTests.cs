@@ -75,8 +75,9 @@ public class PlayTests : GameTest
         Player.Run("drag 0");
         var block = Next(Tags.Block);
         Steer(block);
-        dynamic maker = GameObject.Find("Rings").GetComponent(mode == GameMode.Vortex_Mode ? typeof(CreateBlockandBall) : typeof(CreateBlockandBallSpiral));
-        GameObject pickup = Object.Instantiate((GameObject)maker.SpeedupPrefabs, Head.transform.position + Vector3.forward * 3, Head.transform.rotation);
+        var rings = GameObject.Find("Rings");
+        var prefab = mode == GameMode.Vortex_Mode ? rings.GetComponent<CreateBlockandBall>().SpeedupPrefabs : rings.GetComponent<CreateBlockandBallSpiral>().SpeedupPrefabs;
+        var pickup = Object.Instantiate(prefab, Head.transform.position + Vector3.forward * 3, Head.transform.rotation);
         float start = 0;
         for (int i = 0; i < 60 && Speed < boost; i++) { EngineHost.Step(); start = Head.transform.position.z; }
         Assert.Equal(boost, Speed);

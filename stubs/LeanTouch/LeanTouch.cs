@@ -8,7 +8,6 @@ namespace Lean.Touch
 {
     public class LeanFinger
     {
-        public Vector2 ScreenPosition;
         public Vector2 ScreenDelta;
         internal bool mMoved;
     }
@@ -28,9 +27,9 @@ namespace Lean.Touch
 
         static LeanFinger sFinger;
 
-        public static void Press(Vector2 position)
+        public static void Press()
         {
-            sFinger = new LeanFinger { ScreenPosition = position };
+            sFinger = new LeanFinger();
             OnFingerDown?.Invoke(sFinger);
         }
 
@@ -38,7 +37,6 @@ namespace Lean.Touch
         public static void Move(Vector2 delta)
         {
             sFinger.ScreenDelta = delta;
-            sFinger.ScreenPosition += delta;
             bool moved = delta.x != 0 || delta.y != 0;
             sFinger.mMoved |= moved;
             OnGesture?.Invoke(new List<LeanFinger> { sFinger });

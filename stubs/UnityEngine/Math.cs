@@ -9,7 +9,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public override string ToString() => $"({x:F1}, {y:F1})";
     }
 
@@ -58,7 +57,6 @@ namespace UnityEngine
 
         // Unity applies Z first, then X, then Y.
         public static Quaternion Euler(Vector3 e) => AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, new Vector3(1, 0, 0)) * AngleAxis(e.z, Vector3.forward);
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
         public Vector3 eulerAngles
         {
@@ -104,7 +102,6 @@ namespace UnityEngine
         public static float Abs(float f) => Math.Abs(f);
         public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
     public struct Color
@@ -118,8 +115,7 @@ namespace UnityEngine
     {
         static System.Random sRandom = new System.Random();
         public static void InitState(int seed) { sRandom = new System.Random(seed); }
-        /// <summary>The int overload excludes max; the float one includes it.</summary>
+        /// <summary>Excludes max.</summary>
         public static int Range(int min, int max) => max <= min ? min : sRandom.Next(min, max);
-        public static float Range(float min, float max) => min + (float)sRandom.NextDouble() * (max - min);
     }
 }

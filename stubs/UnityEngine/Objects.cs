@@ -44,7 +44,6 @@ namespace UnityEngine
         internal bool mActive = true, mKeep, mPrefab;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -69,8 +68,6 @@ namespace UnityEngine
         }
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => mComponents.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => mComponents.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => mComponents.OfType<T>().ToArray();
         public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
@@ -222,7 +219,6 @@ namespace UnityEngine
             EngineHost.Invokes.Add(new EngineHost.Invocation { Owner = this, Method = method, At = Time.time + time, Rate = repeatRate });
         public void CancelInvoke(string method) => EngineHost.Invokes.RemoveAll(i => i.Owner == this && i.Method == method);
         public void CancelInvoke() => EngineHost.Invokes.RemoveAll(i => i.Owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Coroutine

@@ -61,7 +61,6 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
 
@@ -73,6 +72,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float minValue, maxValue = 1, value;
+        public float maxValue = 1, value;
     }
 }
