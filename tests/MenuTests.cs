@@ -30,21 +30,29 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void PlayOpensTheStoredModesSceneAndSwitchingStoresTheOtherMode()
+    public void PlayOpensTheStoredModesSceneThroughSpiralScenesRedirect()
     {
-        OpenMode(GameMode.Vortex_Mode);
-        Assert.Equal(GameConstans.VORTEX_MODE, Scene);
-        UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
-        EngineHost.Step(2);
-        Player.Run("click ModeButton");
+        OpenMode(GameMode.Spiral_Mode);
         Assert.Equal(GameConstans.SPIRAL_MODE, Scene);
-        Assert.Equal((int)GameMode.Spiral_Mode, GamePlayerPrefs.GetInt(GameConstans.KEY_CURRENT_MODE));
         UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
         EngineHost.Step(2);
-        Player.Run("click ModeButton");
+        GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)GameMode.Vortex_Mode);
+        Player.Run("click PlayButton");
+        Assert.Equal(GameConstans.SPIRAL_MODE, Scene);
         EngineHost.Step(2);
         Assert.Equal(GameConstans.VORTEX_MODE, Scene);
-        Assert.Equal((int)GameMode.Vortex_Mode, GamePlayerPrefs.GetInt(GameConstans.KEY_CURRENT_MODE));
+    }
+
+    [Theory]
+    [InlineData(GameMode.Spiral_Mode, GameMode.Vortex_Mode, GameConstans.VORTEX_MODE)]
+    [InlineData(GameMode.Vortex_Mode, GameMode.Spiral_Mode, GameConstans.SPIRAL_MODE)]
+    public void SwitchModeStoresTheOtherModeAndOpensItsScene(GameMode from, GameMode to, string scene)
+    {
+        GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)from);
+        Player.Start();
+        Player.Run("click ModeButton");
+        Assert.Equal(scene, Scene);
+        Assert.Equal((int)to, GamePlayerPrefs.GetInt(GameConstans.KEY_CURRENT_MODE));
     }
 
     [Fact]
