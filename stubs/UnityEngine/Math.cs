@@ -76,7 +76,7 @@ namespace UnityEngine
         {
             float d = (float)(rad * Mathf.Rad2Deg) % 360f;
             d = d < 0 ? d + 360f : d;
-            return d >= 359.9999f ? 0 : d;
+            return (d >= 359.9999f ? 0 : d) + 0f;
         }
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
