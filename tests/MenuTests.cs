@@ -32,8 +32,11 @@ public class MenuTests : GameTest
     [Fact]
     public void PlayOpensTheStoredModesSceneThroughSpiralScenesRedirect()
     {
-        OpenMode(GameMode.Spiral_Mode);
+        Player.Start();
+        Player.Run("click PlayButton");
+        Player.Run("drag -30");
         Assert.Equal(GameConstans.SPIRAL_MODE, Scene);
+        Assert.Equal(GameState.Playing, TheGame.Instance.CurrentState);
         UnityEngine.SceneManagement.SceneManager.LoadScene("StartScene");
         EngineHost.Step(2);
         GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)GameMode.Vortex_Mode);

@@ -1,5 +1,6 @@
 // Replacement for Lean Touch: the static finger events the game listens to, raised from one
-// simulated finger that the host presses, moves each frame and releases.
+// simulated finger that the host presses, moves each frame and releases. As Lean Touch's own Update
+// does, each event is raised in the next frame, after that frame's Start calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,29 +28,29 @@ namespace Lean.Touch
 
         static LeanFinger sFinger;
 
-        public static void Press()
+        public static void Press() => EngineHost.Touches.Enqueue(() =>
         {
             sFinger = new LeanFinger();
             OnFingerDown?.Invoke(sFinger);
-        }
+        });
 
         /// <summary>One frame of the held finger, moved by delta.</summary>
-        public static void Move(Vector2 delta)
+        public static void Move(Vector2 delta) => EngineHost.Touches.Enqueue(() =>
         {
             sFinger.ScreenDelta = delta;
             bool moved = delta.x != 0 || delta.y != 0;
             sFinger.mMoved |= moved;
             OnGesture?.Invoke(new List<LeanFinger> { sFinger });
             if (moved) OnDrag?.Invoke(delta);
-        }
+        });
 
         /// <summary>A finger lifted without moving is a tap.</summary>
-        public static void Release()
+        public static void Release() => EngineHost.Touches.Enqueue(() =>
         {
             var finger = sFinger;
             sFinger = null;
             OnFingerUp?.Invoke(finger);
             if (!finger.mMoved) OnFingerTap?.Invoke(finger);
-        }
+        });
     }
 }
