@@ -39,8 +39,15 @@ public class Player
             case "click":
                 var button = Buttons().FirstOrDefault(b => b.name == arg);
                 if (button == null) return "no button " + arg + " on screen\n";
+                int scene = SceneManager.GetActiveScene().buildIndex;
                 button.onClick.Invoke();
                 EngineHost.Step();
+                // Each scene the click opens runs a frame before the next command, as before a player's next touch.
+                while (SceneManager.GetActiveScene().buildIndex != scene)
+                {
+                    scene = SceneManager.GetActiveScene().buildIndex;
+                    EngineHost.Step();
+                }
                 break;
             case "drag":
                 LeanTouch.Press();

@@ -41,8 +41,6 @@ public class MenuTests : GameTest
         EngineHost.Step(2);
         GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)GameMode.Vortex_Mode);
         Player.Run("click PlayButton");
-        Assert.Equal(GameConstans.SPIRAL_MODE, Scene);
-        EngineHost.Step(2);
         Assert.Equal(GameConstans.VORTEX_MODE, Scene);
     }
 
