@@ -35,7 +35,6 @@ public abstract class GameTest : IDisposable
         Player.Start();
         GamePlayerPrefs.SetInt(GameConstans.KEY_CURRENT_MODE, (int)mode);
         Player.Run("click PlayButton");
-        EngineHost.Step(2);
     }
 
     protected static GameObject Head => Player.Head();

@@ -24,7 +24,6 @@ public class MenuTests : GameTest
         Assert.Equal(startup.OrderBy(i => i), startup);
         Assert.DoesNotContain(-1, startup);
         Player.Run("click PlayButton");
-        EngineHost.Step(2);
         Assert.Equal(GameConstans.SPIRAL_MODE, Scene);
         foreach (var global in new[] { "AudioManager", "CrossPlatform", "LeanLocalization" }) Assert.Equal(1, Count(global));
     }

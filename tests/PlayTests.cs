@@ -198,7 +198,6 @@ public class PlayTests : GameTest
         Assert.True(Logged("banner shown"));
         CrossPlatform.Instance.OnBuyItemFinished(PlatformConstants.item_id_remove_ad + ":1");
         Player.Run("click PlayButton");
-        EngineHost.Step(2);
         Debug.Logs.Clear();
         Player.Run("drag 0");
         Assert.True(Logged("banner hidden"));
