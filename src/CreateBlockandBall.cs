@@ -226,13 +226,13 @@ public class CreateBlockandBall : MonoBehaviour
                     if (haveBallIndex == i)
                     {
                         // Example: with 20 balls restscore is 1 to 15, so ballScore is 5 to 19;
-                        // only when it is 1 to 14 does the block get 1 to ballScore, otherwise 1
-                        // to 15.
+                        // below 15 the block gets 1 to ballScore (1 when ballScore is 0 or less),
+                        // otherwise 1 to 15.
                         int restscore = 1 + Random.Range(0, (balls > 15 ? 15 : balls + 1));
                         int ballScore = balls - restscore;
-                        if (ballScore < 15 && ballScore > 0)
+                        if (ballScore < 15)
                         {
-                            scoreRandom = 1 + Random.Range(0, ballScore);
+                            scoreRandom = 1 + Random.Range(0, (ballScore > 0 ? ballScore : 1));
                         }
                         else
                         {

@@ -213,11 +213,11 @@ public class CreateBlockandBallSpiral : MonoBehaviour
                         // 1..11, leaving nextCreate of -1..9.
                         int nextCreateBall = 1 + Random.Range(0, totalCount > 15 ? 15 : totalCount + 1);
                         int nextCreate = totalCount - nextCreateBall;
-                        // When the leftover is 1..14 the safe block scores from 1 up to that
-                        // leftover; otherwise 1..10.
-                        if(nextCreate < 15 && nextCreate > 0)
+                        // When the leftover is below 15 the safe block scores from 1 up to that
+                        // leftover (1 when it is 0 or less); otherwise 1..10.
+                        if(nextCreate < 15)
                         {
-                            score = 1 + Random.Range(0, nextCreate);
+                            score = 1 + Random.Range(0, (nextCreate > 0 ? nextCreate : 1));
                         }else
                         {
                             score = 1 + Random.Range(0, 10);

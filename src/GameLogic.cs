@@ -239,7 +239,7 @@ public class GameLogic : MonoBehaviour {
                 Vector3 newVector = new Vector3(0, 0, mSnakehead.transform.eulerAngles.z + rotateSpeedZ * finger[0].ScreenDelta.x);
                 mSnakehead.transform.eulerAngles = newVector;                
             }
-            else if (TheGame.Instance.CurrentState !=GameState.Pause)
+            else if (TheGame.Instance.CurrentState !=GameState.Pause && TheGame.Instance.CurrentState != GameState.WaitForContinue)
             {
                 System.GC.Collect();
                 AudioManager.Instance.PlayClickSound();
@@ -424,6 +424,7 @@ public class GameLogic : MonoBehaviour {
     {
         CancelInvoke("CountDown");
         timeCountDownText.gameObject.SetActive(false);
+        continueBtnBg.gameObject.SetActive(false);
         TheGame.Instance.CurrentState = GameState.GameOver;
     }
 

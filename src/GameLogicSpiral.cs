@@ -218,13 +218,13 @@ public class GameLogicSpiral : MonoBehaviour {
 	}
 
 	private void OnGesture(List<Lean.Touch.LeanFinger> finger){
-		// Steering is locked while boosting; any drag outside play and pause starts the game
-		// instead.
+		// Steering is locked while boosting; any drag outside play, pause and a continue's wait
+		// starts the game instead.
 		if (!Lean.Touch.LeanTouch.GuiInUse && mSnakehead && !isSpeedUping) {
 			if (TheGame.Instance.CurrentState == GameState.Playing) {
 				var rotation = new Vector3 (0f, 0f, mSnakehead.transform.eulerAngles.z - rotateSpeedZ * finger [0].ScreenDelta.x);
 				mSnakehead.transform.eulerAngles = rotation;
-			} else if (TheGame.Instance.CurrentState != GameState.Pause) {
+			} else if (TheGame.Instance.CurrentState != GameState.Pause && TheGame.Instance.CurrentState != GameState.WaitForContinue) {
 				System.GC.Collect ();
 				AudioManager.Instance.PlayClickSound();
 				StartGame ();
@@ -392,6 +392,7 @@ public class GameLogicSpiral : MonoBehaviour {
 	{
 		CancelInvoke ("CountDown");
 		timeCountDownText.gameObject.SetActive (false);
+		continueBtnBg.gameObject.SetActive (false);
 		TheGame.Instance.CurrentState = GameState.GameOver;
 	}
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -50,6 +51,21 @@ public class PlayTests : GameTest
             Assert.Equal("tube" + skin, GameObject.Find("Tube").transform.GetChild(0).GetComponent<MeshRenderer>().material.name);
             Assert.Equal("background" + skin, camera.Find("Quad").GetComponent<MeshRenderer>().material.name);
         }
+
+        // Full rings made while the snake holds 2 balls each keep a block it can break.
+        Head.GetComponent<SphereCollider>().enabled = false;
+        TheGame.Instance.CurrentBalls = 2;
+        var full = new HashSet<float>();
+        for (int i = 0; i < 1500; i++)
+        {
+            EngineHost.Step();
+            foreach (var ring in GameObject.Find("Rings").transform.Cast<Transform>().Where(e => e.Find("block") != null).GroupBy(e => e.position.z).Where(g => g.Count() == 8))
+            {
+                Assert.True(ring.Min(Number) <= 2);
+                full.Add(ring.Key);
+            }
+        }
+        Assert.True(full.Count > 3);
     }
 
     [Fact]
@@ -163,6 +179,8 @@ public class PlayTests : GameTest
         Player.Run("wait 0.3");
         Assert.Equal(GameState.WaitForContinue, TheGame.Instance.CurrentState);
         Assert.Equal(balls.ToString(), Count);
+        Player.Run("drag 0");
+        Assert.Equal(GameState.WaitForContinue, TheGame.Instance.CurrentState);
         Assert.InRange(Head.transform.position.z, contactZ, block.position.z);
         Assert.True(block == null);
 
