@@ -213,7 +213,7 @@ public class CreateBlockandBall : MonoBehaviour
             }
 
             // One block in the full ring is kept small enough to pass; other blocks get 5 to 59.
-            int haveBallIndex = Random.Range(0, 8);
+            int haveBallIndex = Random.Range(0, ELEMENT_COUNT);
 
             for (int i = 0; i < ELEMENT_COUNT; i++)
             {

@@ -113,7 +113,7 @@ public class GameLogic : MonoBehaviour {
         mSnakeHeadBehaviour = snakehead.AddComponent<SnakeHeadBehaviour>();
         SphereCollider collider = snakehead.GetComponent<SphereCollider>();
         collider.enabled = true;
-        snakehead.tag = "SnakeHead";               
+        snakehead.tag = Tags.SnakeHead;               
         mSnakehead = snakehead;
     }
 
@@ -121,7 +121,7 @@ public class GameLogic : MonoBehaviour {
     {        
         GameObject snakeball = Instantiate(SnakeHeadPrefabs, new Vector3(0, 0, posZ), Quaternion.identity);
         snakeball.transform.eulerAngles = new Vector3(0, 0, rotationZ);
-        snakeball.tag = "SnakeBall";
+        snakeball.tag = Tags.SnakeBall;
         mSnakeBalls.Add(snakeball);
         SetSnakeMaterial(snakeball);
         return snakeball;
@@ -468,13 +468,13 @@ public class GameLogic : MonoBehaviour {
             TheGame.Instance.CurrentState = GameState.GameOver;
         }
         gameOverScoreText.SetText(string.Empty + currentScore);
-        int bestScore = GamePlayerPrefs.GetInt("KEY_BEST_SCORE");
+        int bestScore = GamePlayerPrefs.GetInt(GameConstans.KEY_BEST_SCORE);
         bestScoreText.SetText(string.Empty + bestScore);
         // Best is read before saving, so the panel shows the previous best when a new record is
         // set.
         if (currentScore > bestScore)
         {
-            GamePlayerPrefs.SetInt("KEY_BEST_SCORE", currentScore);
+            GamePlayerPrefs.SetInt(GameConstans.KEY_BEST_SCORE, currentScore);
             CrossPlatform.Instance.PostScore(currentScore, PlatformConstants.leaderboard_id);
         }
         ADManager.showBannerAD( true);

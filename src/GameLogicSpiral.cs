@@ -69,10 +69,10 @@ public class GameLogicSpiral : MonoBehaviour {
 
 	private void Awake ()
 	{
-		// This scene only runs in mode 0; mode 1 loads the other scene, though the rest of Awake
-		// still runs this frame.
-		if (GamePlayerPrefs.GetInt ("KEY_CURRENT_MODE") == 1) {
-			SceneManager.LoadScene ("VortexScene");
+		// This scene only runs in Spiral mode; Vortex mode loads the other scene, though the rest of
+		// Awake still runs this frame.
+		if (GamePlayerPrefs.GetInt (GameConstans.KEY_CURRENT_MODE) == (int)GameMode.Vortex_Mode) {
+			SceneManager.LoadScene (GameConstans.VORTEX_MODE);
 		}
 		TheGame.Instance.CurrentSkins = Random.Range 
 			(0, 4);
@@ -431,12 +431,12 @@ public class GameLogicSpiral : MonoBehaviour {
 			TheGame.Instance.CurrentState = GameState.GameOver;
 		}
 		gameOverScoreText.SetText (string.Empty + currentScore);
-		var bestScore = GamePlayerPrefs.GetInt ("KEY_SPIRAL_BEST_SCORE");
+		var bestScore = GamePlayerPrefs.GetInt (GameConstans.KEY_SPIRAL_BEST_SCORE);
 		bestScoreText.SetText (string.Empty + bestScore);
 		// Best score is read before saving, so the panel shows the previous best when a new one is
 		// set.
 		if (currentScore > bestScore) {
-			GamePlayerPrefs.SetInt ("KEY_SPIRAL_BEST_SCORE", currentScore);
+			GamePlayerPrefs.SetInt (GameConstans.KEY_SPIRAL_BEST_SCORE, currentScore);
 			CrossPlatform.Instance.PostScore (currentScore, PlatformConstants.leaderboard_spiral_id);
 		}
 		ADManager.showBannerAD (true);

@@ -31,15 +31,15 @@ public class SnakeHeadBehaviour : MonoBehaviour {
     {
         if (TheGame.Instance.CurrentState == GameState.Playing)
         {
-            if (other.gameObject.CompareTag("Ball"))
+            if (other.gameObject.CompareTag(Tags.Ball))
             {
                 mGamelogic.HandleCollectBall(other.gameObject);
             }
-            else if (other.gameObject.CompareTag("Block"))
+            else if (other.gameObject.CompareTag(Tags.Block))
             {
                 mGamelogic.HandleCollisionBlock(other.gameObject);                
             }
-            else if (other.gameObject.CompareTag("SpeedUp"))
+            else if (other.gameObject.CompareTag(Tags.SpeedUp))
             {
                 mGamelogic.HandleSpeedUp(other.gameObject);
             }
