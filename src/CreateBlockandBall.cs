@@ -200,7 +200,7 @@ public class CreateBlockandBall : MonoBehaviour
 
         if (elementType == ElementType.FullBlock)
         {
-            mRandomBlockStyle = Random.Range(0, (int)BlockPrefabs.Length);
+            mRandomBlockStyle = Random.Range(0, BlockPrefabs.Length);
 
             // One in three rings (mul 1) gives each block its own random style.
             int mul = Random.Range(0, 3);
@@ -247,7 +247,7 @@ public class CreateBlockandBall : MonoBehaviour
 
                 if (mul == 1)
                 {
-                    mRandomBlockStyle = Random.Range(0, (int)BlockPrefabs.Length);
+                    mRandomBlockStyle = Random.Range(0, BlockPrefabs.Length);
                 }
 
                 elements[i] = createBlock(mRandomBlockStyle, lastPositionZ, mAllAngles[i], scoreRandom);
@@ -255,7 +255,7 @@ public class CreateBlockandBall : MonoBehaviour
         }
         else if (elementType == ElementType.BlockandBall)
         {
-            mRandomBlockStyle = Random.Range(0, (int)BlockPrefabs.Length);
+            mRandomBlockStyle = Random.Range(0, BlockPrefabs.Length);
             int mul = Random.Range(0, 3);
             // Tries 2 to 7 blocks; a taken slot is replaced by a random free one, so 7 tries leave
             // one slot open.
@@ -270,7 +270,7 @@ public class CreateBlockandBall : MonoBehaviour
                     int scoreRandom = 1 + Random.Range(0, 60);
                     if (mul == 1)
                     {
-                        mRandomBlockStyle = Random.Range(0, (int)BlockPrefabs.Length);
+                        mRandomBlockStyle = Random.Range(0, BlockPrefabs.Length);
                     }
                     elements[index] = createBlock(mRandomBlockStyle, lastPositionZ, mAllAngles[index], scoreRandom);
                 }
@@ -293,7 +293,7 @@ public class CreateBlockandBall : MonoBehaviour
                     int scoreRandom = 1 + Random.Range(0, 50);
                     if (mul == 1)
                     {
-                        mRandomBlockStyle = Random.Range(0, (int)BlockPrefabs.Length);
+                        mRandomBlockStyle = Random.Range(0, BlockPrefabs.Length);
                     }
                     elements[index] = createBlock(mRandomBlockStyle, lastPositionZ, mAllAngles[index], scoreRandom);
                 }
@@ -347,7 +347,7 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject createBlock(int mBlockStyle, float posZ, float rotationZ, int score)
     {
-        GameObject block = Instantiate(BlockPrefabs[mBlockStyle], new Vector3(0f, 0f, posZ), Quaternion.identity) as GameObject;
+        GameObject block = Instantiate(BlockPrefabs[mBlockStyle], new Vector3(0f, 0f, posZ), Quaternion.identity);
 
         block.transform.SetParent(transform);
 
@@ -370,7 +370,7 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject createBall(float posZ, float rotationZ)
     {
-        GameObject spiralball = Instantiate(BallPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity) as GameObject;
+        GameObject spiralball = Instantiate(BallPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity);
         spiralball.transform.SetParent(transform);
         // Balls and speed-ups are turned 67.5 degrees so they sit between block slots.
         spiralball.transform.eulerAngles = new Vector3(0f, 0f, rotationZ + mBallAngleOffset);
@@ -407,7 +407,7 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject CreateSpeedUp(float posZ, float rotationZ)
     {
-        GameObject speedup = Instantiate(SpeedupPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity) as GameObject;
+        GameObject speedup = Instantiate(SpeedupPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity);
         speedup.transform.SetParent(transform);
         speedup.transform.eulerAngles = new Vector3(0f, 0f, rotationZ + mBallAngleOffset);
         return speedup;

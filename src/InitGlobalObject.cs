@@ -19,7 +19,7 @@ public class InitGlobalObject : MonoBehaviour
         GameObject AudioManager = GameObject.Find(audioManagerPrefab.name);
         if (AudioManager == null)
         {
-            AudioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            AudioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
             // Without renaming, the clone gets a "(Clone)" suffix and Find would miss it on the
             // next scene, making a duplicate.
             AudioManager.name = audioManagerPrefab.name;
@@ -30,7 +30,7 @@ public class InitGlobalObject : MonoBehaviour
         GameObject cp = GameObject.Find(crossPlatformPrefab.name);
         if (cp == null)
         {
-            cp = Instantiate(crossPlatformPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            cp = Instantiate(crossPlatformPrefab, Vector3.zero, Quaternion.identity);
             cp.name = crossPlatformPrefab.name;
             DontDestroyOnLoad(cp);
         }
@@ -39,7 +39,7 @@ public class InitGlobalObject : MonoBehaviour
         GameObject leanLocalization = GameObject.Find(leanLocalizationPrefab.name);
         if (leanLocalization == null)
         {
-            leanLocalization = Instantiate(leanLocalizationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            leanLocalization = Instantiate(leanLocalizationPrefab, Vector3.zero, Quaternion.identity);
             leanLocalization.name = leanLocalizationPrefab.name;
             DontDestroyOnLoad(leanLocalization);
         }
