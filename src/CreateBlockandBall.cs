@@ -285,9 +285,7 @@ public class CreateBlockandBall : MonoBehaviour
                         }
                     }
 
-                    int nullindex_temp = Random.Range(0, nullIndexs.Count);
-
-                    index = nullIndexs[nullindex_temp];
+                    index = nullIndexs[Random.Range(0, nullIndexs.Count)];
 
                     // Blocks placed in a fallback slot are capped at 50 instead of 60.
                     int scoreRandom = 1 + Random.Range(0, 50);
@@ -334,9 +332,7 @@ public class CreateBlockandBall : MonoBehaviour
                         }
                     }
 
-                    int nullINdex_temp = Random.Range(0, nullIndexs.Count);
-
-                    index = nullIndexs[nullINdex_temp];
+                    index = nullIndexs[Random.Range(0, nullIndexs.Count)];
                     elements[index] = createBall(lastPositionZ, mAllAngles[index]);
                 }
             }

@@ -275,9 +275,7 @@ public class CreateBlockandBallSpiral : MonoBehaviour
                         }
                     }
 
-                    int rd = Random.Range(0, spaceIndex.Count);
-
-                    index = spaceIndex[rd];
+                    index = spaceIndex[Random.Range(0, spaceIndex.Count)];
                     int score1 = 5 + Random.Range(0, 50);
 
                     if (random == 1)
@@ -323,9 +321,7 @@ public class CreateBlockandBallSpiral : MonoBehaviour
                         }
                     }
 
-                    int rd = Random.Range(0, spaceIndex.Count);
-
-                    index = spaceIndex[rd];
+                    index = spaceIndex[Random.Range(0, spaceIndex.Count)];
 
                     elements[index] = createBall(lastPositionZ, mAllAngles[index]);
                 }

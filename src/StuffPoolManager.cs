@@ -21,11 +21,10 @@ public class StuffPoolManager : MonoBehaviour {
 
     public GameObject CreateStuff(Vector3 position,float rotateY)
     {
-        GameObject stuff = null;
         // Each call picks one of the prefabs uniformly; an empty array makes the index access
         // throw.
         int index = Random.Range(0, stuffs.Length);        
-        stuff = Instantiate(stuffs[index], position, Quaternion.Euler(new Vector3(0, rotateY, 0)));
+        GameObject stuff = Instantiate(stuffs[index], position, Quaternion.Euler(new Vector3(0, rotateY, 0)));
         // Drops the "(Clone)" suffix so the instance keeps its prefab name.
         stuff.name = stuffs [index].name;
         return stuff;
