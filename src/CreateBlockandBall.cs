@@ -174,7 +174,7 @@ public class CreateBlockandBall : MonoBehaviour
     int mContinuousBlock;
 
 
-    void CreateElement(ElementType elementType, bool isFisrt)
+    void CreateElement(ElementType elementType, bool isFirst)
     {
 
         // Whole degrees 0 to 359; slot i sits at angle + 45*i.
@@ -206,24 +206,24 @@ public class CreateBlockandBall : MonoBehaviour
             int mul = Random.Range(0, 3);
 
             int maxRandom = 60;
-            if (isFisrt)
+            if (isFirst)
             {
                 // The first full ring uses numbers 1 to 2 so it cannot stop the player.
                 maxRandom = 2;
             }
 
             // One block in the full ring is kept small enough to pass; other blocks get 5 to 59.
-            int haveBallIndex = Random.Range(0, ELEMENT_COUNT);
+            int randomSafeIndex = Random.Range(0, ELEMENT_COUNT);
 
             for (int i = 0; i < ELEMENT_COUNT; i++)
             {
                 int scoreRandom = 0;
 
-                if (!isFisrt)
+                if (!isFirst)
                 {
                     scoreRandom = 5 + Random.Range(0, maxRandom - 5);
 
-                    if (haveBallIndex == i)
+                    if (randomSafeIndex == i)
                     {
                         // Example: with 20 balls restscore is 1 to 15, so ballScore is 5 to 19;
                         // below 15 the block gets 1 to ballScore (1 when ballScore is 0 or less),
@@ -341,9 +341,9 @@ public class CreateBlockandBall : MonoBehaviour
 
 
 
-    GameObject createBlock(int mBlockStyle, float posZ, float rotationZ, int score)
+    GameObject createBlock(int blockStyle, float posZ, float rotationZ, int score)
     {
-        GameObject block = Instantiate(BlockPrefabs[mBlockStyle], new Vector3(0f, 0f, posZ), Quaternion.identity);
+        GameObject block = Instantiate(BlockPrefabs[blockStyle], new Vector3(0f, 0f, posZ), Quaternion.identity);
 
         block.transform.SetParent(transform);
 
@@ -366,11 +366,11 @@ public class CreateBlockandBall : MonoBehaviour
 
     GameObject createBall(float posZ, float rotationZ)
     {
-        GameObject spiralball = Instantiate(BallPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity);
-        spiralball.transform.SetParent(transform);
+        GameObject ball = Instantiate(BallPrefabs, new Vector3(0f, 0f, posZ), Quaternion.identity);
+        ball.transform.SetParent(transform);
         // Balls and speed-ups are turned 67.5 degrees so they sit between block slots.
-        spiralball.transform.eulerAngles = new Vector3(0f, 0f, rotationZ + mBallAngleOffset);
-        Transform child = spiralball.transform.Find("ball/CountText");
+        ball.transform.eulerAngles = new Vector3(0f, 0f, rotationZ + mBallAngleOffset);
+        Transform child = ball.transform.Find("ball/CountText");
         TextMeshPro counttext = child.GetComponent<TextMeshPro>();
         // Ball values are 1 to 5.
         int score = 1 + Random.Range(0, 5);
@@ -381,14 +381,14 @@ public class CreateBlockandBall : MonoBehaviour
             counttext.color = new Color(0.07843137f, 0.07843137f, 0.07843137f);
         }
 
-        SetBallMaterial(spiralball);
+        SetBallMaterial(ball);
 
-        return spiralball;
+        return ball;
     }
 
-    void SetBallMaterial(GameObject spiralball)
+    void SetBallMaterial(GameObject ball)
     {
-        Transform bt = spiralball.transform.Find("ball");
+        Transform bt = ball.transform.Find("ball");
         MeshRenderer mesh = bt.GetComponent<MeshRenderer>();
         // Both skin indices must be within BallMaterials.
         Material[] array = new Material[] {

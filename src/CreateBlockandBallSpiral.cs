@@ -164,9 +164,9 @@ public class CreateBlockandBallSpiral : MonoBehaviour
     }
 
     /// <summary>
-    /// Builds one ring at a fresh random rotation; isFisrt makes every wall score 1 or 2.
+    /// Builds one ring at a fresh random rotation; isFirst makes every wall score 1 or 2.
     /// </summary>
-    void CreateElement(ElementType elementType,bool isFisrt)
+    void CreateElement(ElementType elementType,bool isFirst)
     {
         GameObject[] elements = new GameObject[ELEMENT_COUNT];  // present all blocks
         for (int i = 0; i < ELEMENT_COUNT; i++)
@@ -193,7 +193,7 @@ public class CreateBlockandBallSpiral : MonoBehaviour
             int random = Random.Range(0, 3);
 
             int maxRange = 80;
-            if(isFisrt)
+            if(isFirst)
             {
                 maxRange = 2;
             }
@@ -204,7 +204,7 @@ public class CreateBlockandBallSpiral : MonoBehaviour
             {
                 int score = 0;
 
-                if(!isFisrt) {
+                if(!isFirst) {
                     // Ordinary wall blocks score 5 to 79.
                     score = 5 + Random.Range(0, maxRange - 5);
                     if (randomSafeIndex == i)
@@ -330,9 +330,9 @@ public class CreateBlockandBallSpiral : MonoBehaviour
     }
 
     // 创造花砖
-    GameObject createBlock(int mBlockStyle, float posZ, float rotationZ, int score)
+    GameObject createBlock(int blockStyle, float posZ, float rotationZ, int score)
     {
-        GameObject go = Instantiate(BlockPrefabs[mBlockStyle], new Vector3(0, 0, posZ), Quaternion.identity);
+        GameObject go = Instantiate(BlockPrefabs[blockStyle], new Vector3(0, 0, posZ), Quaternion.identity);
         go.transform.SetParent(transform);
         go.transform.eulerAngles = new Vector3(0, 0, rotationZ);
 
@@ -369,8 +369,8 @@ public class CreateBlockandBallSpiral : MonoBehaviour
 
     void SetBallMaterial(GameObject spiralball)
     {
-        Transform BackGround = spiralball.transform.Find("ball");
-        MeshRenderer mesh = BackGround.GetComponent<MeshRenderer>();
+        Transform bt = spiralball.transform.Find("ball");
+        MeshRenderer mesh = bt.GetComponent<MeshRenderer>();
         Material[] targetMaterial = new Material[2];
         // Both skin indices must lie within BallMaterials; the ball mesh takes two materials.
         targetMaterial[0] = BallMaterials[TheGame.Instance.CurrentBallSkins_1];
