@@ -280,9 +280,9 @@ public class GameLogic : MonoBehaviour {
             Transform parent = block.transform.parent;
             Transform trans = parent.transform.Find("block/CountText");
             TextMeshPro text = trans.GetComponent<TextMeshPro>();
-            string countSrting = text.text;
+            string countString = text.text;
             // count is the block value after this hit.
-            int count = MyUtils.GetInt(countSrting)-1;
+            int count = MyUtils.GetInt(countString)-1;
             // Snapshot of the state at first contact with a block, used by ContinueGame to rebuild
             // the snake there.
             if (mContactBlock != parent.gameObject)
@@ -360,13 +360,13 @@ public class GameLogic : MonoBehaviour {
         if (TheGame.Instance.CurrentState == GameState.Playing)
         {            
             AudioManager.Instance.PlaySound(addScoreSound);
-            int moretime = 1;
+            int effectCount = 1;
             // Multi-point hits spawn five effects instead of one.
             if (score > 1)
             {
-                moretime = 5;
+                effectCount = 5;
             }
-            for (; moretime > 0; moretime--)
+            for (; effectCount > 0; effectCount--)
             {
                 AddExplodeEffect(mSnakehead.transform.position.z+1, mSnakehead.transform.eulerAngles.z);
             }            
@@ -538,10 +538,10 @@ public class GameLogic : MonoBehaviour {
 
     public void OnWaitingTaskFinished()
     {
-        StartCoroutine(watchViedoContinueFailed());
+        StartCoroutine(watchVideoContinueFailed());
     }
 
-    IEnumerator watchViedoContinueFailed()
+    IEnumerator watchVideoContinueFailed()
     {
         // Waits so a reward callback arriving about the same time can switch state first.
         yield return new WaitForSeconds(0.5f);

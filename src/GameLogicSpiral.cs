@@ -74,14 +74,13 @@ public class GameLogicSpiral : MonoBehaviour {
 		if (GamePlayerPrefs.GetInt (GameConstans.KEY_CURRENT_MODE) == (int)GameMode.Vortex_Mode) {
 			SceneManager.LoadScene (GameConstans.VORTEX_MODE);
 		}
-		TheGame.Instance.CurrentSkins = Random.Range 
-			(0, 4);
-		int makers = SnakeMaterials.Length;
-		TheGame.Instance.CurrentBallSkins_1 = Random.Range(0, makers);
-		// Adding 1..makers-1 before the modulo keeps the second skin different from the first;
+		TheGame.Instance.CurrentSkins = Random.Range (0, 4);
+		int length = SnakeMaterials.Length;
+		TheGame.Instance.CurrentBallSkins_1 = Random.Range(0, length);
+		// Adding 1..length-1 before the modulo keeps the second skin different from the first;
 		// with 6 materials and first 4, an offset of 3 gives (4+3)%6 = 1. With one material
 		// Random.Range(1,1) returns 1 and both indices are 0.
-		TheGame.Instance.CurrentBallSkins_2 = (TheGame.Instance.CurrentBallSkins_1 + Random.Range(1, makers)) % makers;
+		TheGame.Instance.CurrentBallSkins_2 = (TheGame.Instance.CurrentBallSkins_1 + Random.Range(1, length)) % length;
 		mSnakeBalls = new List<GameObject> ();
 		mEffects = new List<GameObject> ();
 		// One full screen-width drag turns the head 360 degrees; on a 1080-pixel screen each pixel
@@ -143,9 +142,9 @@ public class GameLogicSpiral : MonoBehaviour {
 
 	void AddExplodeEffect (float posZ, float rotationZ)
 	{
-		var expopdeGO = GameObject.Instantiate (ExplodeEffect, new Vector3 (0f, 0f, posZ), Quaternion.identity);
-		expopdeGO.transform.eulerAngles = new Vector3 (0f, 0f, rotationZ);
-		mEffects.Add (expopdeGO);
+		var explodeGO = GameObject.Instantiate (ExplodeEffect, new Vector3 (0f, 0f, posZ), Quaternion.identity);
+		explodeGO.transform.eulerAngles = new Vector3 (0f, 0f, rotationZ);
+		mEffects.Add (explodeGO);
 	}
 
 	void FixedUpdate ()
@@ -183,10 +182,10 @@ public class GameLogicSpiral : MonoBehaviour {
 				var angleOff = prevAngle - currAngle;
 				if (Mathf.Abs (angleOff) > 0f) {
 					var newAngle = new Vector3 (0f, 0f, (currBall.transform.eulerAngles.z + angleOff));
-					var quanternion = Quaternion.Euler (newAngle);
+					var quaternion = Quaternion.Euler (newAngle);
 					// Half-way slerp each physics step makes the body's rotation lag behind and
 					// follow the head.
-					currBall.transform.rotation = Quaternion.Slerp (currBall.transform.rotation, quanternion, 0.5f);
+					currBall.transform.rotation = Quaternion.Slerp (currBall.transform.rotation, quaternion, 0.5f);
 
 				}
 
@@ -260,13 +259,13 @@ public class GameLogicSpiral : MonoBehaviour {
 		// Snapshot of the first contact with this block is what a rewarded continue restores: ball
 		// count, z position and angle.
 		if (TheGame.Instance.CurrentBalls >= 0) {
-			Transform transform = block.transform.parent;
-			var textGO = transform.transform.Find ("block/CountText");
+			Transform parent = block.transform.parent;
+			var textGO = parent.transform.Find ("block/CountText");
 			var textMesh = textGO.GetComponent <TextMeshPro> ();
 			var text = textMesh.text;
 			int count = MyUtils.GetInt (text) - 1;
-			if (mContactBlock != transform.gameObject) {
-				mContactBlock = transform.gameObject;
+			if (mContactBlock != parent.gameObject) {
+				mContactBlock = parent.gameObject;
 				mContactBallCount = TheGame.Instance.CurrentBalls;
 				mContactPosZ = mSnakehead.transform.position.z;
 				mContactAngleZ = mSnakehead.transform.eulerAngles.z;
@@ -275,7 +274,7 @@ public class GameLogicSpiral : MonoBehaviour {
 			// lost.
 			if (isSpeedUping) {
 				AddScore (count + 1);
-				GameObject.Destroy (transform.gameObject);
+				GameObject.Destroy (parent.gameObject);
 			} else {
 				// Each hit costs one ball; below zero the run ends. Otherwise the block shows one
 				// less or is destroyed at zero.
@@ -289,16 +288,16 @@ public class GameLogicSpiral : MonoBehaviour {
 						textMesh.text = count + string.Empty;
 					} else {
 						//Destroy the block
-						GameObject.Destroy (transform.gameObject);
+						GameObject.Destroy (parent.gameObject);
 					}
-					var unitAngle = mSnakehead.transform.eulerAngles.z;
+					var rotateZ = mSnakehead.transform.eulerAngles.z;
 					// The front ball is dropped and the next ball becomes the head, keeping the
 					// steering angle so the turn is not lost.
 					mSnakeBalls.Remove (mSnakehead);
 					GameObject.Destroy (mSnakehead);
 					mSnakehead = null;
 					SetSnakeHead (mSnakeBalls [0]);
-					mSnakehead.transform.eulerAngles = new Vector3 (0f, 0f, unitAngle);
+					mSnakehead.transform.eulerAngles = new Vector3 (0f, 0f, rotateZ);
 
 					setCurrentBalls (TheGame.Instance.CurrentBalls);
 					AddScore (1);
@@ -313,12 +312,12 @@ public class GameLogicSpiral : MonoBehaviour {
 
 	private void AddSnakeBallToLast (int addcount)
 	{
-		GameObject expectedBall = null;
+		GameObject lastBall = null;
 		for (int i = 0; i < addcount; i++) {
 			// Every new ball is spawned at the position of the current last ball; the follow loop
 			// in FixedUpdate spreads them apart.
-			expectedBall = mSnakeBalls [mSnakeBalls.Count - 1];
-			CreateSnakeBall (expectedBall.transform.position.z, expectedBall.transform.eulerAngles.z);
+			lastBall = mSnakeBalls [mSnakeBalls.Count - 1];
+			CreateSnakeBall (lastBall.transform.position.z, lastBall.transform.eulerAngles.z);
 		}
 	}
 
@@ -333,12 +332,12 @@ public class GameLogicSpiral : MonoBehaviour {
 	{
 		if (TheGame.Instance.CurrentState == GameState.Playing) {
 			AudioManager.Instance.PlaySound (addScoreSound);
-			int countExpect = 1;
+			int effectCount = 1;
 			// A multi-point score shows 5 explosion effects, a single point shows one.
 			if (score > 1) {
-				countExpect = 5;
+				effectCount = 5;
 			}
-			for (; countExpect > 0; countExpect--) {
+			for (; effectCount > 0; effectCount--) {
 				AddExplodeEffect (mSnakehead.transform.position.z + 1f, mSnakehead.transform.eulerAngles.z);
 			}
 			currentScore += score;
@@ -489,10 +488,10 @@ public class GameLogicSpiral : MonoBehaviour {
 
 	public void OnWaitingTaskFinished ()
 	{
-		StartCoroutine (watchViedoContinueFailed ());
+		StartCoroutine (watchVideoContinueFailed ());
 	}
 
-	IEnumerator watchViedoContinueFailed ()
+	IEnumerator watchVideoContinueFailed ()
 	{
 		// Delay lets the video-complete callback run ContinueGame first; the state then says
 		// whether the continue happened.
