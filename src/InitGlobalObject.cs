@@ -16,14 +16,14 @@ public class InitGlobalObject : MonoBehaviour
     void Awake()
     {
 
-        GameObject AudioManager = GameObject.Find(audioManagerPrefab.name);
-        if (AudioManager == null)
+        GameObject audioManager = GameObject.Find(audioManagerPrefab.name);
+        if (audioManager == null)
         {
-            AudioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
+            audioManager = Instantiate(audioManagerPrefab, Vector3.zero, Quaternion.identity);
             // Without renaming, the clone gets a "(Clone)" suffix and Find would miss it on the
             // next scene, making a duplicate.
-            AudioManager.name = audioManagerPrefab.name;
-            DontDestroyOnLoad(AudioManager);
+            audioManager.name = audioManagerPrefab.name;
+            DontDestroyOnLoad(audioManager);
         }
 
 

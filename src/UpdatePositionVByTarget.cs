@@ -3,7 +3,7 @@ using UnityEngine;
 public class UpdatePositionVByTarget : MonoBehaviour {
 
     private GameObject ball;
-    private float detal;
+    private float delta;
 
     public GameObject Ball
     {
@@ -16,7 +16,7 @@ public class UpdatePositionVByTarget : MonoBehaviour {
         set
         {
             ball = value;
-            detal = (transform.position - ball.transform.position).y;
+            delta = (transform.position - ball.transform.position).y;
         }
     }
 
@@ -26,7 +26,7 @@ public class UpdatePositionVByTarget : MonoBehaviour {
     void Update()
     {
         Vector3 vector = transform.position;
-        vector.y = ball.transform.position.y + detal;
+        vector.y = ball.transform.position.y + delta;
         transform.position = vector;
     }
 }
