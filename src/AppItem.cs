@@ -2,12 +2,9 @@ using UnityEngine;
 using LitJson;
 
 /// <summary>
-/// Struct AppItem
+/// Plain data record for a listed app.
 /// </summary>
 public struct AppItem{
-	/// <summary>
-	/// Plain data record for a listed app.
-	/// </summary>
 	public string AppName;
 	public string Description;
 	public string IconUrl;
